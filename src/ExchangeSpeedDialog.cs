@@ -1,0 +1,75 @@
+using Numerics;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ExchangeSpeedDialog : MonoBehaviour
+{
+    private const int CONVERSION_RATE = 10000;
+
+    public Text valueTxt;
+    public Text conversionRateTxt;
+    public InputField amountInput;
+    private BigInteger amount;
+
+    public void OnValueChanged()
+    {
+        // Empty text or a lone "-" typed on the way to a number counts as zero, so the cost shows
+        // 0.
+        if (string.IsNullOrEmpty(amountInput.text) || amountInput.text == "-")
+        {
+            amount = 0;
+            valueTxt.text = CUtils.ShortenTheNumber(amount * CONVERSION_RATE);
+            return;
+        }
+
+        amount = new BigInteger(amountInput.text);
+        // Negative entries are flipped and written back, so the trade uses the positive amount.
+        if (amount < 0)
+        {
+            amount = -amount;
+            amountInput.text = amount.ToString();
+        }
+
+        var exchangeValue = amount * CONVERSION_RATE;
+        valueTxt.text = CUtils.ShortenTheNumber(exchangeValue);
+    }
+
+    public void ShowDialog()
+    {
+        conversionRateTxt.text = CONVERSION_RATE.ToString();
+        amountInput.text = "0";
+    }
+
+    public void ExchangeClick()
+    {
+        SoundManager.instance.Play(SoundManager.Others.Buy, 1f);
+
+        var totalPrice = amount * CONVERSION_RATE;
+        if (CurrencyController.GetBalance(Currency.Money) >= totalPrice)
+        {
+            CurrencyController.DebitBalance(Currency.Money, totalPrice);
+            CurrencyController.CreditBalance(Currency.Speed, amount);
+            GameManager.Instance.CloseDialog();
+        }
+        else
+        {
+            Toast.instance.ShowMessage("Not enough coins!", 1.2f);
+        }
+    }
+
+    public void Max()
+    {
+        // Integer division rounds down: a balance of 25,000 gives 2, costing 20,000.
+        var newAmount = CurrencyController.GetBalance(Currency.Money) / CONVERSION_RATE;
+        var value = newAmount * CONVERSION_RATE;
+        amountInput.text = newAmount.ToString();
+        valueTxt.text = CUtils.ShortenTheNumber(value);
+    }
+
+    public void Min()
+    {
+        amountInput.text = "1";
+        // Shows 1 × CONVERSION_RATE; change it along with the rate.
+        valueTxt.text = "10000";
+    }
+}
