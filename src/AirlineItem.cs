@@ -35,8 +35,8 @@ public class AirlineItem : MonoBehaviour
 
         // Any currency other than Regular is checked against the Special balance; a balance equal
         // to the price is enough.
-        if (data.currencyType == CurrencyType.Regular) {
-            buyBtn.interactable = (type == 1  && CurrencyController.GetBalance(CurrencyType.Regular) >= (BigInteger)data.price);
+        if (data.currencyType == CurrencyType.Money) {
+            buyBtn.interactable = (type == 1  && CurrencyController.GetBalance(CurrencyType.Money) >= (BigInteger)data.price);
         } else {
             buyBtn.interactable = (type == 1  && CurrencyController.GetBalance(CurrencyType.Special) >= (BigInteger)data.price);
         }
@@ -71,7 +71,7 @@ public class AirlineItem : MonoBehaviour
         if (special) {
             buyBtn.interactable = (type == 1 && CurrencyController.GetBalance(CurrencyType.Special) >= (BigInteger)data.price);
         } else {
-            buyBtn.interactable = (type == 1 && CurrencyController.GetBalance(CurrencyType.Regular) >= (BigInteger)data.price);
+            buyBtn.interactable = (type == 1 && CurrencyController.GetBalance(CurrencyType.Money) >= (BigInteger)data.price);
         }
 
         if (type == 0)

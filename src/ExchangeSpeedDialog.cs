@@ -45,10 +45,10 @@ public class ExchangeSpeedDialog : MonoBehaviour
         SoundManager.instance.Play(SoundManager.Others.Buy, 1f);
 
         var totalPrice = amount * CONVERSION_RATE;
-        if (CurrencyController.GetBalance(Currency.Money) >= totalPrice)
+        if (CurrencyController.GetBalance(CurrencyType.Money) >= totalPrice)
         {
-            CurrencyController.DebitBalance(Currency.Money, totalPrice);
-            CurrencyController.CreditBalance(Currency.Speed, amount);
+            CurrencyController.DebitBalance(CurrencyType.Money, totalPrice);
+            CurrencyController.CreditBalance(CurrencyType.Special, amount);
             GameManager.Instance.CloseDialog();
         }
         else
@@ -60,7 +60,7 @@ public class ExchangeSpeedDialog : MonoBehaviour
     public void Max()
     {
         // Integer division rounds down: a balance of 25,000 gives 2, costing 20,000.
-        var newAmount = CurrencyController.GetBalance(Currency.Money) / CONVERSION_RATE;
+        var newAmount = CurrencyController.GetBalance(CurrencyType.Money) / CONVERSION_RATE;
         var value = newAmount * CONVERSION_RATE;
         amountInput.text = newAmount.ToString();
         valueTxt.text = CUtils.ShortenTheNumber(value);

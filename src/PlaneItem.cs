@@ -19,7 +19,7 @@ public class PlaneItem : MonoBehaviour
     public void UpdatePlaneItem(bool visible, bool canBuy, PlaneData data, float speedRatio, float earningsRatio, bool video = false)
     {
         plane = transform.Find("PlaneIcon").GetComponent<Image>();
-        price = transform.Find("BuyBtn/Text").GetComponent<Text>();
+        this.price = transform.Find("BuyBtn/Text").GetComponent<Text>();
         currency = transform.Find("BuyBtn/Currency").GetComponent<Image>();
         buyBtn = transform.Find("BuyBtn").GetComponent<Button>();
         plane.sprite = data.activeSprite;

@@ -244,7 +244,7 @@ public class ShopDialog : MonoBehaviour
     public void BuyAirline(AirlineItemData aid)
     {
         SoundManager.instance.Play(SoundManager.Others.Buy, 1);
-        if(aid.currencyType == CurrencyType.Coin)
+        if(aid.currencyType == CurrencyType.Money)
         {
             if (CurrencyController.DebitBalance(0, aid.price))
             {
@@ -331,7 +331,7 @@ public class ShopDialog : MonoBehaviour
     public void BuyDiscount(DiscountItemData did)
     {
         SoundManager.instance.Play(SoundManager.Others.Buy, 1);
-        if (did.currencyType == CurrencyType.Coin)
+        if (did.currencyType == CurrencyType.Money)
         {
             if (CurrencyController.DebitBalance(0, did.price))
             {

@@ -10,6 +10,12 @@ public class TrimNumberText : Text
 
     public void UpdateText()
     {
+        // Writes base.text so the override below does not run again.
+        long number;
+        if (long.TryParse(base.text, out number))
+        {
+            base.text = CUtils.ShortenTheNumber(number);
+        }
     }
 
     public override string text

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using ZKWCryptoPlayerPrefs;
 
 [CreateAssetMenu(fileName = "World DATA SO", menuName = "Create World Data")]
 public class WorldData : ScriptableObject

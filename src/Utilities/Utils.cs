@@ -1,5 +1,6 @@
 using Numerics;
 using UnityEngine;
+using ZKWCryptoPlayerPrefs;
 
 namespace Utilities
 {
