@@ -172,7 +172,6 @@ namespace UnityEngine
         Transform parentTransform;
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion rotation = Quaternion.identity;
         public Vector3 up = new Vector3(0, 1, 0);
 
         public Vector3 position
