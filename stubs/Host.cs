@@ -30,7 +30,7 @@ namespace UnityEngine
             T asset = (T)Activator.CreateInstance(typeof(T), true);
             asset.name = name;
             fill(asset);
-            typeof(T).GetMethod("OnEnable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.Invoke(asset, null);
+            Engine.Send(asset, "OnEnable");
             return asset;
         }
 

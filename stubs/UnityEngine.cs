@@ -413,13 +413,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void WakeTree(GameObject go)
-        {
-            foreach (Transform t in Tree(go.transform))
-                if (t.gameObject.activeInHierarchy)
-                    foreach (MonoBehaviour b in t.gameObject.components.OfType<MonoBehaviour>().ToList()) Wake(b);
-        }
-
         internal static void Frame(float deltaTime)
         {
             frameCount++;
@@ -513,7 +506,7 @@ namespace UnityEngine
             {
                 loading--;
             }
-            foreach (GameObject root in roots.Except(before).ToList()) WakeTree(root);
+            foreach (GameObject root in roots.Except(before).ToList()) ActivationChanged(root);
         }
 
         internal static Object Clone(Object original, Vector3? position, Transform parent)
@@ -544,7 +537,7 @@ namespace UnityEngine
             {
                 loading--;
             }
-            if (loading == 0) WakeTree(clone);
+            ActivationChanged(clone);
             return map[original];
         }
 
@@ -595,7 +588,7 @@ namespace UnityEngine
             return value;
         }
 
-        static void Send(ScriptableObject so, string message)
+        internal static void Send(ScriptableObject so, string message)
         {
             MethodInfo m = so.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             m?.Invoke(so, null);
