@@ -63,6 +63,7 @@ public class GameManager : MonoBehaviour
         slotManager.UpdateState();
         hasSpeedX2 = Utils.IsSpeedX2();
         LoadPlanes();
+        UpdateCarExhaustParticles(hasSpeedX2);
         slotManager.speedBtn.UpdateButtonState(hasSpeedX2);
 
         UpdateBuyPrice();

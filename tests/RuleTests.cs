@@ -119,6 +119,20 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void SpeedX2_RestoredFlyingPlaneShowsBoostExhaust()
+    {
+        MainScene();
+        Buy();
+        Drag(0, "Track/Slot0");
+        CUtils.SetActionTime("speed_x2", CUtils.GetCurrentTime() + 100);
+        Commands.Quit();
+        Host.LoadScene("Main");
+        Commands.Wait(0.1f);
+        Assert.False(Active("Instantiated/FlyPlane(Clone)/Plane/Normal"));
+        Assert.True(Active("Instantiated/FlyPlane(Clone)/Plane/2XSpeed"));
+    }
+
+    [Fact]
     public void Exchange_NegativeAmountAndTooFewCoins()
     {
         MainScene();
