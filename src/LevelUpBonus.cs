@@ -71,8 +71,13 @@ public class LevelUpBonus : MonoBehaviour
                     {
                         num2 = world.startingSlots;
                     }
-                    num2 = num2 + 1;
-                    CPlayerPrefs.SetInt("num_of_slotW" + world.name, num2);
+                    // The slot is added only while this world is below its slot cap.
+                    if (num2 < world.maxNumerOfSlots)
+                    {
+                        num2 = num2 + 1;
+                        CPlayerPrefs.SetInt("num_of_slotW" + world.name, num2);
+                        airlineItem.SetActive(true);
+                    }
                     // Marks a reward for the loaded world, the only case where ClaimClick spawns
                     // objects in the scene.
                     if(world.name == GameManager.Instance.data.name)
@@ -80,7 +85,6 @@ public class LevelUpBonus : MonoBehaviour
                         currentWorld = true;
                     }
                     parkItem.SetActive(true);
-                    airlineItem.SetActive(true);
                 }
                 else if (CPlayerPrefs.GetInt("num_of_slotW" + world.name) < world.maxNumerOfSlots
                     && !add && CPlayerPrefs.HasKey("Unlocked" + world.name))
@@ -263,12 +267,15 @@ public class LevelUpBonus : MonoBehaviour
                 break;
             case LevelUpRewardType.ParkingAndSlot:
                 // Other worlds need no scene change now. Their saved counts are only read from
-                // storage.
-                if (currentWorld)
+                // storage. The shown items tell which of the two was added.
+                if (currentWorld && airlineItem.activeSelf)
                 {
                     GameManager.Instance.slotManager.SpawnASlot();
                     GameManager.Instance.slotManager.UpdatePosition();
                     GameManager.Instance.slotManager.UpdateState();
+                }
+                if (currentWorld && parkItem.activeSelf)
+                {
                     GameManager.Instance.parkingManager.SpawnNewPlace();
                 }
                 break;

@@ -178,10 +178,9 @@ public class ShopDialog : MonoBehaviour
             var balance = CurrencyController.GetBalance(0);
 
 
-            // The price comparison is strict, so a balance exactly equal to the discounted price
-            // still disables the button. With price 1000 and a 20% discount, a balance of 800
-            // fails the test and 801 passes.
-            if (balance > Utils.GetPrice(0) * (100 - GameManager.Instance.data.DiscountPercent) / 100)
+            // A balance equal to the discounted price enables the button. With price 1000 and a
+            // 20% discount, a balance of 800 passes the test and 799 fails.
+            if (balance >= Utils.GetPrice(0) * (100 - GameManager.Instance.data.DiscountPercent) / 100)
             {
                 content.GetChild(0).Find("BuyBtn").GetComponent<Button>().interactable = true;
                 content.GetChild(0).Find("BuyBtn").GetComponent<Image>().color = new Color(90f/255f, 208f/255f, 20f/255f);
@@ -195,7 +194,7 @@ public class ShopDialog : MonoBehaviour
             for (var i = 1; i < GameManager.Instance.data.planesData.Count; i++)
             {
                 var price = Utils.GetPrice(i) * (100 - GameManager.Instance.data.DiscountPercent) / 100;
-                if (balance > price && (i + 1) < unlocked)
+                if (balance >= price && (i + 1) < unlocked)
                 {
                     content.GetChild(i).Find("BuyBtn").GetComponent<Button>().interactable = true;
                     content.GetChild(i).Find("BuyBtn").GetComponent<Image>().color = new Color(90f / 255f, 208f / 255f, 20f / 255f);
@@ -217,7 +216,7 @@ public class ShopDialog : MonoBehaviour
                     if (i == GameManager.Instance.data.planesData.Count - 1)
                     {
                         var price2 = Utils.GetPrice(GameManager.Instance.data.planesData.Count - 1) * (100 - GameManager.Instance.data.DiscountPercent) / 100;
-                        if (balance > price2)
+                        if (balance >= price2)
                         {
                             content.GetChild(i).Find("BuyBtn").GetComponent<Button>().interactable = true;
                             content.GetChild(i).Find("BuyBtn").GetComponent<Image>().color = new Color(90f / 255f, 208f / 255f, 20f / 255f);

@@ -67,7 +67,8 @@ public class SpeedX2Dialog : MonoBehaviour
             CUtils.SetActionTime("speed_x2", 150f + timeLeft +
             CUtils.GetCurrentTime());
 
-            GameManager.Instance.speedChanged.Invoke(state);
+            if (state)
+                GameManager.Instance.speedChanged.Invoke(state);
 
             UpdateTime();
         }

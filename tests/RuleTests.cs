@@ -99,6 +99,24 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void LevelUp_ParkingAndSlotKeepsSlotsAtMax()
+    {
+        PlayerPrefs.SetInt("num_of_slotWWorld1", 10);
+        MainScene();
+        Utils.SetPlayerLevel(3);
+        Utils.SetXPPoint(9);
+        Spawn(1, 0);
+        Spawn(1, 1);
+        Drag(1, "Parking/Place0");
+        Assert.True(Active("Canvas/LevelUpPopup/ParkItem"));
+        Assert.False(Active("Canvas/LevelUpPopup/AirlineItem"));
+        Assert.Equal(10, Utils.GetNumOfSlot());
+        Tap("Canvas/LevelUpPopup/ClaimBtn");
+        Assert.Equal(5, Utils.GetNumOfPlaces());
+        Assert.True(Active("Parking/Place4"));
+    }
+
+    [Fact]
     public void SpeedX2_BlockedAt1200sAndExtended()
     {
         CurrencyController.CreditBalance(0, 200000);
@@ -113,7 +131,7 @@ public class RuleTests : GameTest
         Commands.Wait(1.1f);
         Tap(SpeedBuy);
         Assert.Equal(100200, Coins());
-        Assert.Equal(new[] { false }, raised);
+        Assert.Empty(raised);
         Assert.InRange(CUtils.GetActionTime("speed_x2") - CUtils.GetCurrentTime(), 248, 251);
         Assert.Matches("00:04:(09|10)", Text("Canvas/SpeedX2Dialog/Dialog/Timer"));
     }
@@ -148,13 +166,13 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Shop_ButtonsFollowBalanceStrictly()
+    public void Shop_ButtonsFollowBalance()
     {
         MainScene();
         Tap("Canvas/ShopBtn");
         Button first = Commands.Find("Canvas/ShopDialog/AnimationHolder/Dialog/Planes/Viewport/Content/PlaneItem(Clone)[0]/BuyBtn").GetComponent<Button>();
         Assert.True(first.interactable);
-        CurrencyController.DebitBalance(0, 150);
+        CurrencyController.DebitBalance(0, 151);
         Commands.Wait(1.1f);
         Assert.False(first.interactable);
     }
