@@ -55,27 +55,27 @@ public class LevelUpBonus : MonoBehaviour
                 if (CPlayerPrefs.GetInt("num_of_placesW" + world.name) < world.maxNumberOfParkingPlaces
                     && CPlayerPrefs.HasKey("Unlocked" + world.name))
                 {
-                    int num2 = CPlayerPrefs.GetInt("num_of_placesW" + world.name);
+                    int count = CPlayerPrefs.GetInt("num_of_placesW" + world.name);
                     // A stored count below the world's starting value is raised to it before
                     // adding one. With a start of 3 and 0 stored, 4 is saved.
-                    if (num2 < world.startingParkingPlaces)
+                    if (count < world.startingParkingPlaces)
                     {
-                        num2 = world.startingParkingPlaces;
+                        count = world.startingParkingPlaces;
                     }
-                    num2 = num2 + 1;
-                    CPlayerPrefs.SetInt("num_of_placesW" + world.name, num2);
+                    count = count + 1;
+                    CPlayerPrefs.SetInt("num_of_placesW" + world.name, count);
                     add = true;
 
-                    num2 = CPlayerPrefs.GetInt("num_of_slotW" + world.name);
-                    if (num2 < world.startingSlots)
+                    count = CPlayerPrefs.GetInt("num_of_slotW" + world.name);
+                    if (count < world.startingSlots)
                     {
-                        num2 = world.startingSlots;
+                        count = world.startingSlots;
                     }
                     // The slot is added only while this world is below its slot cap.
-                    if (num2 < world.maxNumerOfSlots)
+                    if (count < world.maxNumerOfSlots)
                     {
-                        num2 = num2 + 1;
-                        CPlayerPrefs.SetInt("num_of_slotW" + world.name, num2);
+                        count = count + 1;
+                        CPlayerPrefs.SetInt("num_of_slotW" + world.name, count);
                         airlineItem.SetActive(true);
                     }
                     // Marks a reward for the loaded world, the only case where ClaimClick spawns
@@ -89,13 +89,13 @@ public class LevelUpBonus : MonoBehaviour
                 else if (CPlayerPrefs.GetInt("num_of_slotW" + world.name) < world.maxNumerOfSlots
                     && !add && CPlayerPrefs.HasKey("Unlocked" + world.name))
                 {
-                    int num2 = CPlayerPrefs.GetInt("num_of_slotW" + world.name);
-                    if (num2 < world.startingSlots)
+                    int count = CPlayerPrefs.GetInt("num_of_slotW" + world.name);
+                    if (count < world.startingSlots)
                     {
-                        num2 = world.startingSlots;
+                        count = world.startingSlots;
                     }
-                    num2 = num2 + 1;
-                    CPlayerPrefs.SetInt("num_of_slotW" + world.name, num2);
+                    count = count + 1;
+                    CPlayerPrefs.SetInt("num_of_slotW" + world.name, count);
                     add = true;
                     if (world.name == GameManager.Instance.data.name)
                     {
@@ -117,27 +117,27 @@ public class LevelUpBonus : MonoBehaviour
                             {
                                 bool addparking = false;
                                 bool addslot = false;
-                                int num2 = CPlayerPrefs.GetInt("num_of_placesW" + w.data.name);
-                                if (num2 < w.data.startingParkingPlaces)
+                                int count = CPlayerPrefs.GetInt("num_of_placesW" + w.data.name);
+                                if (count < w.data.startingParkingPlaces)
                                 {
-                                    num2 = w.data.startingParkingPlaces;
+                                    count = w.data.startingParkingPlaces;
                                 }
-                                if (num2 < w.data.maxNumberOfParkingPlaces)
+                                if (count < w.data.maxNumberOfParkingPlaces)
                                 {
-                                    num2 += 1;
+                                    count += 1;
                                     addparking = true;
-                                    CPlayerPrefs.SetInt("num_of_placesW" + w.data.name, num2);
+                                    CPlayerPrefs.SetInt("num_of_placesW" + w.data.name, count);
                                 }
-                                num2 = CPlayerPrefs.GetInt("num_of_slotW" + w.data.name);
-                                if (num2 < w.data.startingSlots)
+                                count = CPlayerPrefs.GetInt("num_of_slotW" + w.data.name);
+                                if (count < w.data.startingSlots)
                                 {
-                                    num2 = w.data.startingSlots;
+                                    count = w.data.startingSlots;
                                 }
-                                if (num2 < w.data.maxNumerOfSlots)
+                                if (count < w.data.maxNumerOfSlots)
                                 {
-                                    num2 = num2 + 1;
+                                    count = count + 1;
                                     addslot = true;
-                                    CPlayerPrefs.SetInt("num_of_slotW" + w.data.name, num2);
+                                    CPlayerPrefs.SetInt("num_of_slotW" + w.data.name, count);
                                 }
                                 add = true;
                                 if (w.data.name == GameManager.Instance.data.name)
@@ -169,13 +169,13 @@ public class LevelUpBonus : MonoBehaviour
                 if (CPlayerPrefs.GetInt("num_of_placesW" + world.name) < world.maxNumberOfParkingPlaces
                     && CPlayerPrefs.HasKey("Unlocked" + world.name))
                 {
-                    int num2 = CPlayerPrefs.GetInt("num_of_placesW" + world.name);
-                    if (num2 < world.startingParkingPlaces)
+                    int count = CPlayerPrefs.GetInt("num_of_placesW" + world.name);
+                    if (count < world.startingParkingPlaces)
                     {
-                        num2 = world.startingParkingPlaces;
+                        count = world.startingParkingPlaces;
                     }
-                    num2 = num2 + 1;
-                    CPlayerPrefs.SetInt("num_of_placesW" + world.name, num2);
+                    count = count + 1;
+                    CPlayerPrefs.SetInt("num_of_placesW" + world.name, count);
                     add = true;
                     if (world.name == GameManager.Instance.data.name)
                     {
@@ -191,13 +191,13 @@ public class LevelUpBonus : MonoBehaviour
                     {
                         if (CPlayerPrefs.GetInt("num_of_placesW" + w.data.name) < w.data.maxNumberOfParkingPlaces && !add && CPlayerPrefs.HasKey("Unlocked" + w.data.name))
                         {
-                            int num2 = CPlayerPrefs.GetInt("num_of_placesW" + w.data.name);
-                            if (num2 < w.data.startingParkingPlaces)
+                            int count = CPlayerPrefs.GetInt("num_of_placesW" + w.data.name);
+                            if (count < w.data.startingParkingPlaces)
                             {
-                                num2 = w.data.startingParkingPlaces;
+                                count = w.data.startingParkingPlaces;
                             }
-                            num2 = num2 + 1;
-                            CPlayerPrefs.SetInt("num_of_placesW" + w.data.name, num2);
+                            count = count + 1;
+                            CPlayerPrefs.SetInt("num_of_placesW" + w.data.name, count);
                             add = true;
                             if (w.data.name == GameManager.Instance.data.name)
                             {
@@ -225,13 +225,13 @@ public class LevelUpBonus : MonoBehaviour
                     if (CPlayerPrefs.GetInt("num_of_slotW" + w.data.name) < w.data.maxNumerOfSlots && !add
                         && CPlayerPrefs.HasKey("Unlocked" + w.data.name))
                     {
-                        int num2 = CPlayerPrefs.GetInt("num_of_slotW" + w.data.name);
-                        if (num2 < w.data.startingSlots)
+                        int count = CPlayerPrefs.GetInt("num_of_slotW" + w.data.name);
+                        if (count < w.data.startingSlots)
                         {
-                            num2 = w.data.startingSlots;
+                            count = w.data.startingSlots;
                         }
-                        num2 = num2 + 1;
-                        CPlayerPrefs.SetInt("num_of_slotW" + w.data.name, num2);
+                        count = count + 1;
+                        CPlayerPrefs.SetInt("num_of_slotW" + w.data.name, count);
                         add = true;
                         if (w.data.name == GameManager.Instance.data.name)
                         {
