@@ -4,7 +4,7 @@ public class GlobalVariables : MonoBehaviour
 {
 
     public static string applicationID;
-    public static int BoosterearningsIncreasePercent;
+    public static int BoosterEarningsIncreasePercent;
 
     public static int BASE_PRICE = 50;
     public static int x2SpeedCost = 100000;

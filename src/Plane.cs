@@ -21,7 +21,7 @@ public class Plane: MonoBehaviour
     public FlyPlane flyPlane;
 
     Transform botlimit;
-    float animationLenght;
+    float animationLength;
 
     private void Start()
     {
@@ -249,11 +249,11 @@ public class Plane: MonoBehaviour
         else
         {
             // Releasing a flying plane recalls it. It removes its earning using the same
-            // animationLenght that was used when the earning was added.
+            // animationLength that was used when the earning was added.
             if (!flyPlane.returning)
             {
                flyPlane.Return();
-               GameManager.Instance.slotManager.StopAPlane(flyPlane.plane.GetEarningPerSecond(animationLenght));
+               GameManager.Instance.slotManager.StopAPlane(flyPlane.plane.GetEarningPerSecond(animationLength));
             }
         }
         GetComponent<SpriteRenderer>().sortingOrder = 2;
@@ -313,12 +313,12 @@ public class Plane: MonoBehaviour
         }
         flyPlane = SpawnAPlane();
         flyPlane.GetComponent<SpriteRenderer>().sortingOrder = this.level + 1;
-        // animationLenght must be set before the earning is computed, and the same value is reused
+        // animationLength must be set before the earning is computed, and the same value is reused
         // when the plane stops.
-        animationLenght = flyPlane.FlyARound(speed);
+        animationLength = flyPlane.FlyARound(speed);
         transform.position = parkingPlace.transform.position;
         GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, .5f);
-        GameManager.Instance.slotManager.RunAPlane(flyPlane.plane.GetEarningPerSecond(animationLenght));
+        GameManager.Instance.slotManager.RunAPlane(flyPlane.plane.GetEarningPerSecond(animationLength));
         if (Utilities.Utils.IsSpeedX2())
         {
             flyPlane.transform.Find("Normal").gameObject.SetActive(false);
@@ -356,12 +356,12 @@ public class Plane: MonoBehaviour
         }
         flyPlane = SpawnAPlane();
         flyPlane.GetComponent<SpriteRenderer>().sortingOrder = this.level + 1;
-        animationLenght = flyPlane.FlyAroundRandomPos(speed);
+        animationLength = flyPlane.FlyAroundRandomPos(speed);
         transform.position = parkingPlace.transform.position;
         GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, .5f);
         if (addEarnings)
         {
-            GameManager.Instance.slotManager.RunAPlane(flyPlane.plane.GetEarningPerSecond(animationLenght));
+            GameManager.Instance.slotManager.RunAPlane(flyPlane.plane.GetEarningPerSecond(animationLength));
         }
         else
         {

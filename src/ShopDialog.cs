@@ -24,7 +24,7 @@ public class ShopDialog : MonoBehaviour
             Destroy(content.GetChild(i - 1).gameObject);
         }
 
-        var plaineLevel = Utils.GetUnlockedPlaneLevel();
+        var planeLevel = Utils.GetUnlockedPlaneLevel();
 
         // The first plane is always shown as unlocked and buyable, whatever the unlocked level.
         GameObject obj = Instantiate(GameManager.Instance.data.planeShopItemPrefab);
@@ -41,11 +41,11 @@ public class ShopDialog : MonoBehaviour
         {
             obj = Instantiate(GameManager.Instance.data.planeShopItemPrefab);
             obj.transform.SetParent(content, false);
-            obj.GetComponent<PlaneItem>().UpdatePlaneItem(i < plaineLevel, (i + 1) < plaineLevel, GameManager.Instance.data.planesData[i],
+            obj.GetComponent<PlaneItem>().UpdatePlaneItem(i < planeLevel, (i + 1) < planeLevel, GameManager.Instance.data.planesData[i],
                 ((i + 1) / (float)GameManager.Instance.data.planesData.Count), ((i + 1) / (float)GameManager.Instance.data.planesData.Count), (i == 2) ? true : false);
             // The last plane is the exception: once it is unlocked it is also made buyable,
             // because no higher plane exists to take its place.
-            if (i < plaineLevel && (i == GameManager.Instance.data.planesData.Count - 1))
+            if (i < planeLevel && (i == GameManager.Instance.data.planesData.Count - 1))
             {
                 obj.GetComponent<PlaneItem>().UpdatePlaneItem(true, true, GameManager.Instance.data.planesData[i],
                 ((i + 1) / (float)GameManager.Instance.data.planesData.Count), ((i + 1) / (float)GameManager.Instance.data.planesData.Count), (i == 2) ? true : false);
@@ -129,19 +129,19 @@ public class ShopDialog : MonoBehaviour
 
         // Discount items are listed under the airline items in the same container and use the same
         // prefab.
-        unlockedAirlineIndex = Utils.GetUnlockedDiscountLevel();
+        var unlockedDiscountIndex = Utils.GetUnlockedDiscountLevel();
         for (var i = 0; i < GameManager.Instance.data.discountItems.Count; i++)
         {
             GameObject obj = Instantiate(GameManager.Instance.data.airlineShopItemPrefab);
             obj.transform.SetParent(content, false);
 
-            obj.GetComponent<AirlineItem>().UpdateDiscountItem(i < unlockedAirlineIndex ? 0 : (i == unlockedAirlineIndex ? 1 : 2), GameManager.Instance.data.discountItems[i]);
+            obj.GetComponent<AirlineItem>().UpdateDiscountItem(i < unlockedDiscountIndex ? 0 : (i == unlockedDiscountIndex ? 1 : 2), GameManager.Instance.data.discountItems[i]);
 
-            int airlineItemToBuyIndex = i;
+            int discountItemToBuyIndex = i;
 
             obj.transform.Find("BuyBtn").GetComponent<Button>().onClick.AddListener(() =>
             {
-                BuyDiscount(GameManager.Instance.data.discountItems[airlineItemToBuyIndex]);
+                BuyDiscount(GameManager.Instance.data.discountItems[discountItemToBuyIndex]);
             });
         }
     }

@@ -26,7 +26,7 @@ public class StatsInfo : MonoBehaviour
         var airlineLevel = Utilities.Utils.GetUnlockedAirlineLevel();
         // The booster percent is always applied to the displayed rate, whether or not a boost is
         // active.
-        var speedMultiplier = 100 + GlobalVariables.BoosterearningsIncreasePercent;
+        var speedMultiplier = 100 + GlobalVariables.BoosterEarningsIncreasePercent;
         earningPerSecondTxt.text = CUtils.ShortenTheNumber(GameManager.Instance.EarningPerSec * speedMultiplier / 100);
     }
 
@@ -37,7 +37,7 @@ public class StatsInfo : MonoBehaviour
     {
         Debug.Log("SPEED CHANGED STATSINFO");
         var airlineLevel = Utilities.Utils.GetUnlockedAirlineLevel();
-        var speedMultiplier = 100 + GlobalVariables.BoosterearningsIncreasePercent;
+        var speedMultiplier = 100 + GlobalVariables.BoosterEarningsIncreasePercent;
         earningPerSecondTxt.text = CUtils.ShortenTheNumber(GameManager.Instance.EarningPerSec * speedMultiplier / 100);
     }
 }

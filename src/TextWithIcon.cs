@@ -6,7 +6,7 @@ public class TextWithIcon : MonoBehaviour
     public GameObject icon;
     public Text text;
     public bool isLeft;
-    private int lastLenght;
+    private int lastLength;
 
     public void UpdateIconPosition()
     {
@@ -21,9 +21,9 @@ public class TextWithIcon : MonoBehaviour
     /// </summary>
     private void FixedUpdate()
     {
-        if(lastLenght != text.text.Length)
+        if(lastLength != text.text.Length)
         {
-            lastLenght = text.text.Length;
+            lastLength = text.text.Length;
             UpdateIconPosition();
         }
     }
