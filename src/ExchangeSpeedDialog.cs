@@ -69,7 +69,6 @@ public class ExchangeSpeedDialog : MonoBehaviour
     public void Min()
     {
         amountInput.text = "1";
-        // Shows 1 × CONVERSION_RATE; change it along with the rate.
-        valueTxt.text = "10000";
+        valueTxt.text = CONVERSION_RATE.ToString();
     }
 }

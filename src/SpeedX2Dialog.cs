@@ -62,9 +62,9 @@ public class SpeedX2Dialog : MonoBehaviour
             // The listeners are only told about a speed-up when no boost was already running; a
             // second purchase just extends the time.
             var state = timeLeft > 0 ? false : true;
-            // Each purchase adds 150 seconds to what is left. With 100 seconds left, the new end
-            // is now plus 250.
-            CUtils.SetActionTime("speed_x2", 150f + timeLeft +
+            // Each purchase adds x2SpeedTime seconds to what is left. With 100 seconds left, the
+            // new end is now plus 250.
+            CUtils.SetActionTime("speed_x2", GlobalVariables.x2SpeedTime + timeLeft +
             CUtils.GetCurrentTime());
 
             if (state)
