@@ -11,17 +11,15 @@ public class FlyPlane : MonoBehaviour
     public bool returning = false;
     public float FlyARound(float speed)
     {
-        float roundTime = 10;
-        roundTime = transform.parent.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length;
+        float roundTime = transform.parent.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length;
         transform.parent.GetComponent<Animator>().SetFloat("speed", speed);
         return roundTime;
     }
     public float FlyAroundRandomPos(float speed)
     {
-        float roundTime = 10;
         // Starts the lap at a random normalized point between 1% and 99% of the clip.
         transform.parent.GetComponent<Animator>().Play(0, 0, Random.Range(0.01f, 0.99f));
-        roundTime = transform.parent.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length;
+        float roundTime = transform.parent.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length;
         transform.parent.GetComponent<Animator>().SetFloat("speed", speed);
         return roundTime;
     }

@@ -150,7 +150,7 @@ public class Plane: MonoBehaviour
                             // The spawn runs before this object is destroyed, so nearPlace is
                             // filled again before currentlyMerging is released.
                             Timer.Schedule(this, 0.85f, delegate {
-                                Plane plane = GameManager.Instance.SpawnAPlane(this.level, nearPlace, true);
+                                GameManager.Instance.SpawnAPlane(this.level, nearPlace, true);
                                 nearPlace.currentlyMerging = false;
                                 Destroy(gameObject);
                             });

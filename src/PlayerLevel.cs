@@ -36,8 +36,7 @@ public class PlayerLevel : MonoBehaviour
 
         }
         Utilities.Utils.SetXPPoint(currentPoint);
-        float val = 0f;
-        val = (float)currentPoint / totalPointForLevel;
+        float val = (float)currentPoint / totalPointForLevel;
         levelProgress.fillAmount = val;
     }
 

@@ -42,13 +42,13 @@ public class ShopDialog : MonoBehaviour
             obj = Instantiate(GameManager.Instance.data.planeShopItemPrefab);
             obj.transform.SetParent(content, false);
             obj.GetComponent<PlaneItem>().UpdatePlaneItem(i < planeLevel, (i + 1) < planeLevel, GameManager.Instance.data.planesData[i],
-                ((i + 1) / (float)GameManager.Instance.data.planesData.Count), ((i + 1) / (float)GameManager.Instance.data.planesData.Count), (i == 2) ? true : false);
+                ((i + 1) / (float)GameManager.Instance.data.planesData.Count), ((i + 1) / (float)GameManager.Instance.data.planesData.Count), i == 2);
             // The last plane is the exception: once it is unlocked it is also made buyable,
             // because no higher plane exists to take its place.
             if (i < planeLevel && (i == GameManager.Instance.data.planesData.Count - 1))
             {
                 obj.GetComponent<PlaneItem>().UpdatePlaneItem(true, true, GameManager.Instance.data.planesData[i],
-                ((i + 1) / (float)GameManager.Instance.data.planesData.Count), ((i + 1) / (float)GameManager.Instance.data.planesData.Count), (i == 2) ? true : false);
+                ((i + 1) / (float)GameManager.Instance.data.planesData.Count), ((i + 1) / (float)GameManager.Instance.data.planesData.Count), i == 2);
             }
             // Copied into a local so each listener captures its own index rather than the shared
             // loop variable.
@@ -264,7 +264,7 @@ public class ShopDialog : MonoBehaviour
                 }
                 // The percent is replaced by the bought item's value, not added to the current
                 // one.
-                GameManager.Instance.data.EarningsIncreasePercent = (int)aid.earningIncreasePercentage;
+                GameManager.Instance.data.EarningsIncreasePercent = aid.earningIncreasePercentage;
                 GameManager.Instance.data.Save();
                 GameManager.Instance.slotManager.UpdateStartGoal(aid.goalSprite);
                 GameManager.Instance.slotManager.UpdateState(aid.emptySlotSprite, aid.fullSlotSprite);
@@ -303,7 +303,7 @@ public class ShopDialog : MonoBehaviour
                         }
                     }
                 }
-                GameManager.Instance.data.EarningsIncreasePercent = (int)aid.earningIncreasePercentage;
+                GameManager.Instance.data.EarningsIncreasePercent = aid.earningIncreasePercentage;
                 GameManager.Instance.data.Save();
                 GameManager.Instance.slotManager.UpdateStartGoal(aid.goalSprite);
                 GameManager.Instance.slotManager.UpdateState(aid.emptySlotSprite, aid.fullSlotSprite);
@@ -335,7 +335,7 @@ public class ShopDialog : MonoBehaviour
             if (CurrencyController.DebitBalance(0, did.price))
             {
                 Utils.SetUnlockedDiscountLevel(did.level);
-                GameManager.Instance.data.DiscountPercent = (int)did.discountPercentage;
+                GameManager.Instance.data.DiscountPercent = did.discountPercentage;
                 GameManager.Instance.data.Save();
                 UpdatePlaneItems();
                 UpdateAirlineItems();
@@ -353,7 +353,7 @@ public class ShopDialog : MonoBehaviour
             if (CurrencyController.DebitBalance(1, did.price))
             {
                 Utils.SetUnlockedDiscountLevel(did.level);
-                GameManager.Instance.data.DiscountPercent = (int)did.discountPercentage;
+                GameManager.Instance.data.DiscountPercent = did.discountPercentage;
                 GameManager.Instance.data.Save();
                 UpdatePlaneItems();
                 UpdateAirlineItems();

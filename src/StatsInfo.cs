@@ -23,7 +23,6 @@ public class StatsInfo : MonoBehaviour
 
         totalEarningTxt.text = CUtils.ShortenTheNumber(CurrencyController.GetTotalEarning(0));
 
-        var airlineLevel = Utilities.Utils.GetUnlockedAirlineLevel();
         // The booster percent is always applied to the displayed rate, whether or not a boost is
         // active.
         var speedMultiplier = 100 + GlobalVariables.BoosterEarningsIncreasePercent;
@@ -36,7 +35,6 @@ public class StatsInfo : MonoBehaviour
     private void SpeedChanged(bool bought)
     {
         Debug.Log("SPEED CHANGED STATSINFO");
-        var airlineLevel = Utilities.Utils.GetUnlockedAirlineLevel();
         var speedMultiplier = 100 + GlobalVariables.BoosterEarningsIncreasePercent;
         earningPerSecondTxt.text = CUtils.ShortenTheNumber(GameManager.Instance.EarningPerSec * speedMultiplier / 100);
     }

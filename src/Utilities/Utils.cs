@@ -10,10 +10,6 @@ namespace Utilities
     /// </summary>
     public class Utils
     {
-        public Utils()
-        {
-        }
-
         public static int GetUnlockedDiscountLevel()
         {
             return CPlayerPrefs.GetInt("unlocked_discountW" + GameManager.Instance.data.name, 0);
